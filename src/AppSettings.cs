@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+    internal static partial class AppSettings
+    {
+        /// <summary>
+        /// Static, so these values are shared by every caller in the process.
+        /// </summary>
+        private static bool isEnabled = true;
+        private static int firstTimeout = 15000;
+        private static int secondTimeout = 15000;
+        private static Stack<string> pendingItems = new Stack<string>();
+    }
