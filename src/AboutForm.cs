@@ -82,6 +82,22 @@ using System.ComponentModel;
             }
             base.Dispose(disposing);
         }
+
+		// The company and homepage links both open the homepage.
+		private void linkLblCompany_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+		{
+			AppSettings.OpenWebPage(AppSettings.AboutLinkUrl(), this);
+		}
+
+		private void linkLblUpdate_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+		{
+			new UpdateChecker(true).CheckForUpdates();
+		}
+
+		private void chkBoxNewCheck_CheckedChanged(object sender, EventArgs e)
+		{
+			sett.SetIsEnabled(chkBoxNewCheck.Checked);
+		}
 	
 	#endregion
 	

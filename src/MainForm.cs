@@ -857,11 +857,11 @@ sealed class MainForm : Form
 		// Style folders in various tree colors
 		FolderItem dir = node as FolderItem;
 		// An access error takes precedence over the hidden and selected colouring.
-		if (!String.IsNullOrEmpty(node.GetAccessException()))
+		if (!String.IsNullOrEmpty(node.GetError()))
 		{
 			// For nodes with access denied at the volume root
 			newNode.ForeColor = this.userSettings.GetAlertColor();
-			newNode.ToolTipText = node.GetPath() + System.Environment.NewLine + System.Environment.NewLine + node.GetAccessException();
+			newNode.ToolTipText = node.GetPath() + System.Environment.NewLine + System.Environment.NewLine + node.GetError();
 		}
 		else
 		{

@@ -1,5 +1,7 @@
 #region using
 
+using System;
+using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -39,5 +41,32 @@ using System.ComponentModel;
                 components.Dispose();
             }
             base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Shows the file's hash and copies it to the clipboard; a file that can't be read shows
+        /// why, and nothing is copied.
+        /// </summary>
+        private void btnCheck_Click(object sender, EventArgs e)
+        {
+            txt_FullPath.Text = fullPath;
+            lbl_Path.Text = exSize + ":";
+            txt_Path.Text = String.Empty;
+            txt_ErrorStr.Text = String.Empty;
+            lbl_Msg.Text = String.Empty;
+            try
+            {
+                using (System.Security.Cryptography.HashAlgorithm hasher = System.Security.Cryptography.HashAlgorithm.Create(exSize.ToString()))
+                using (FileStream stream = File.OpenRead(fullPath))
+                {
+                    txt_Path.Text = BitConverter.ToString(hasher.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
+                }
+                Clipboard.SetText(txt_Path.Text);
+                lbl_Msg.Text = "The hash has been copied to the clipboard.";
+            }
+            catch (Exception exception)
+            {
+                txt_ErrorStr.Text = exception.Message;
+            }
         }
     }

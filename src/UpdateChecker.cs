@@ -50,7 +50,7 @@ internal sealed class UpdateChecker
                 {
                     if (form.ShowDialog() == System.Windows.Forms.DialogResult.Yes)
                     {
-                        AppSettings.Web(AppSettings.GetDownloadUrl(), null);
+                        AppSettings.OpenWebPage(AppSettings.GetDownloadUrl(), null);
                     }
                 }
                 finally
