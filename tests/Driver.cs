@@ -12,10 +12,15 @@ static class Driver
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
+    /// <summary>
+    /// The application-data folder of the tests' own, where Settings.xml and the exception text go.
+    /// </summary>
+    public static readonly string AppDataFolder;
+
     static Driver()
     {
-        // Settings.xml and the exception text go to a data folder of the tests' own.
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", NewFolder());
+        AppDataFolder = NewFolder();
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppDataFolder);
     }
 
     public static T Get<T>(object target, string name)

@@ -105,6 +105,37 @@ public class JobTests
     }
 
     [Fact]
+    public void OpenInExplorerAsksExplorerToSelectTheNodesPath()
+    {
+        string folder = Driver.NewFolder();
+        Directory.CreateDirectory(Path.Combine(folder, "sub"));
+        string asked = Path.Combine(Driver.NewFolder(), "asked.txt");
+        string explorer = Driver.WriteFile(Driver.NewFolder(), "Explorer", 0);
+        File.WriteAllText(explorer, "#!/bin/sh\necho \"$*\" > '" + asked + ".part' && mv '" + asked + ".part' '" + asked + "'\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + explorer).WaitForExit();
+        string path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(explorer) + ":" + path);
+        try
+        {
+            using (MainForm form = new MainForm())
+            {
+                FolderItem root = new FolderItem(folder, 0, false, null);
+                Driver.Set(form, "clickedNode", new TreeNode { Tag = root.GetChildren()[0] });
+                Driver.Call(form, "mnuContextOpenExplorer_Click", null, EventArgs.Empty);
+            }
+            for (int wait = 0; wait < 50 && !File.Exists(asked); wait++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.Equal("/select," + Path.Combine(folder, "sub"), File.ReadAllText(asked).Trim());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+    }
+
+    [Fact]
     public void ClosingTheWindowSavesSettingsThatTheNextWindowLoads()
     {
         using (MainForm first = new MainForm())
@@ -187,6 +218,7 @@ public class JobTests
     [Fact]
     public void UnhandledExceptionTextIsSavedToTheDataFolder()
     {
+        string textFile = Path.Combine(Driver.AppDataFolder, AppSettings.GetProductName(), "Exception.txt");
         Exception failure = new InvalidOperationException("failure for the test");
         System.Reflection.MethodInfo handler = typeof(Program).GetMethod("Application_ThreadException",
             System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static,
@@ -194,7 +226,6 @@ public class JobTests
         Exception thrown = Assert.Throws<System.Reflection.TargetInvocationException>(
             () => handler.Invoke(null, new object[] { null, new UnhandledExceptionEventArgs(failure, true) }));
         Assert.Same(failure, thrown.InnerException);
-        string text = File.ReadAllText(Path.Combine(AppSettings.GetDataFolderPath(AppSettings.IsDebugMode()), "Exception.txt"));
-        Assert.Contains("failure for the test", text);
+        Assert.Contains("failure for the test", File.ReadAllText(textFile));
     }
 }
