@@ -101,7 +101,7 @@ using System.Windows.Forms;
 
         public static string GetBytesString()
         {
-            return "KB";
+            return "bytes";
         }
 
         /// <summary>

@@ -593,7 +593,7 @@ sealed class MainForm : Form
 		// The value is divided by 1024 with integer division, so sizes below 1024 bytes show as 0.
 		// For example, 5,000 bytes shows as 4.
 		long sizeInKB = sizeInBytes / 1024;
-		fileSize = " (" + sizeInKB.ToString("N0") + " " + AppSettings.GetBytesString() + ")";
+		fileSize = " (" + sizeInKB.ToString("N0") + " KB)";
 		return fileSize;
 	}
 

@@ -27,6 +27,7 @@ public class JobTests
             TreeView tree = Driver.Get<FolderTreeView>(form, "tvFolders");
             Assert.Equal(folder + " (10 KB)", tree.Nodes[0].Text);
             Assert.Equal("3 total files processed.", Driver.Get<Label>(form, "lblTopLevelCount").Text);
+            Assert.Matches(@"Capacity: [\d,]+ bytes\s+Free: [\d,]+ bytes \(", Driver.Get<Label>(form, "lblVolumeInfo").Text);
             FolderItem root = Driver.Get<FolderItem>(form, "root");
             Assert.Equal(7300, root.GetChildren().Single(item => item.GetName() == "sub").GetSize());
         }
@@ -133,6 +134,27 @@ public class JobTests
         {
             Environment.SetEnvironmentVariable("PATH", path);
         }
+    }
+
+    [Fact]
+    public void OpenRunsTheClickedProgram()
+    {
+        string folder = Driver.NewFolder();
+        string mark = Path.Combine(folder, "ran.txt");
+        string program = Driver.WriteFile(folder, "program.sh", 0);
+        File.WriteAllText(program, "#!/bin/sh\necho ran > '" + mark + ".part' && mv '" + mark + ".part' '" + mark + "'\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+        using (MainForm form = new MainForm())
+        {
+            FolderItem root = new FolderItem(folder, 0, false, null);
+            Driver.Set(form, "clickedNode", new TreeNode { Tag = root.GetChildren()[0] });
+            Driver.Call(form, "mnuContextOpenFile_Click", null, EventArgs.Empty);
+        }
+        for (int wait = 0; wait < 50 && !File.Exists(mark); wait++)
+        {
+            System.Threading.Thread.Sleep(100);
+        }
+        Assert.Equal("ran", File.ReadAllText(mark).Trim());
     }
 
     [Fact]
