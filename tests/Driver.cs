@@ -53,6 +53,29 @@ static class Driver
         return path;
     }
 
+    /// <summary>
+    /// Writes an executable shell script that writes text (shell words) to mark when it runs.
+    /// </summary>
+    public static string WriteScript(string folder, string name, string text, string mark)
+    {
+        string path = WriteFile(folder, name, 0);
+        File.WriteAllText(path, "#!/bin/sh\necho " + text + " > '" + mark + ".part' && mv '" + mark + ".part' '" + mark + "'\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + path).WaitForExit();
+        return path;
+    }
+
+    /// <summary>
+    /// Waits up to five seconds for a script's mark and returns its text, trimmed.
+    /// </summary>
+    public static string ReadWhenWritten(string mark)
+    {
+        for (int wait = 0; wait < 50 && !File.Exists(mark); wait++)
+        {
+            System.Threading.Thread.Sleep(100);
+        }
+        return File.ReadAllText(mark).Trim();
+    }
+
     public static void Scan(MainForm form, string folder)
     {
         Get<TextBox>(form, "txtPath").Text = folder;

@@ -111,9 +111,7 @@ public class JobTests
         string folder = Driver.NewFolder();
         Directory.CreateDirectory(Path.Combine(folder, "sub"));
         string asked = Path.Combine(Driver.NewFolder(), "asked.txt");
-        string explorer = Driver.WriteFile(Driver.NewFolder(), "Explorer", 0);
-        File.WriteAllText(explorer, "#!/bin/sh\necho \"$*\" > '" + asked + ".part' && mv '" + asked + ".part' '" + asked + "'\n");
-        System.Diagnostics.Process.Start("chmod", "+x " + explorer).WaitForExit();
+        string explorer = Driver.WriteScript(Driver.NewFolder(), "Explorer", "\"$*\"", asked);
         string path = Environment.GetEnvironmentVariable("PATH");
         Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(explorer) + ":" + path);
         try
@@ -124,11 +122,7 @@ public class JobTests
                 Driver.Set(form, "clickedNode", new TreeNode { Tag = root.GetChildren()[0] });
                 Driver.Call(form, "mnuContextOpenExplorer_Click", null, EventArgs.Empty);
             }
-            for (int wait = 0; wait < 50 && !File.Exists(asked); wait++)
-            {
-                System.Threading.Thread.Sleep(100);
-            }
-            Assert.Equal("/select," + Path.Combine(folder, "sub"), File.ReadAllText(asked).Trim());
+            Assert.Equal("/select," + Path.Combine(folder, "sub"), Driver.ReadWhenWritten(asked));
         }
         finally
         {
@@ -141,20 +135,14 @@ public class JobTests
     {
         string folder = Driver.NewFolder();
         string mark = Path.Combine(folder, "ran.txt");
-        string program = Driver.WriteFile(folder, "program.sh", 0);
-        File.WriteAllText(program, "#!/bin/sh\necho ran > '" + mark + ".part' && mv '" + mark + ".part' '" + mark + "'\n");
-        System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+        Driver.WriteScript(folder, "program.sh", "ran", mark);
         using (MainForm form = new MainForm())
         {
             FolderItem root = new FolderItem(folder, 0, false, null);
             Driver.Set(form, "clickedNode", new TreeNode { Tag = root.GetChildren()[0] });
             Driver.Call(form, "mnuContextOpenFile_Click", null, EventArgs.Empty);
         }
-        for (int wait = 0; wait < 50 && !File.Exists(mark); wait++)
-        {
-            System.Threading.Thread.Sleep(100);
-        }
-        Assert.Equal("ran", File.ReadAllText(mark).Trim());
+        Assert.Equal("ran", Driver.ReadWhenWritten(mark));
     }
 
     [Fact]
