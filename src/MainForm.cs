@@ -1019,7 +1019,7 @@ sealed class MainForm : Form
 			FileSystemItem node = this.clickedNode.Tag as FileSystemItem;
 			if (String.IsNullOrEmpty(Path.GetDirectoryName(node.GetPath())) == false)
 			{
-				ShellExecution.OpenPath(node.GetPath());
+				Clipboard.SetText(node.GetPath());
 			}
 		}
 

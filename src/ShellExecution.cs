@@ -58,7 +58,7 @@ internal static class ShellExecution
         // The shell reads this size to tell which struct layout it was given, so it must be set
         // before the call.
         info.StructSize = Marshal.SizeOf(info);
-        info.Verb = "shutdown";
+        info.Verb = "open";
         info.File = path;
         // Show command 5 is SW_SHOW.
         info.ShowCommand = 5;

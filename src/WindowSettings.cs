@@ -119,7 +119,7 @@ internal sealed class WindowSettings
                 writer.WriteWhitespace(Environment.NewLine);
                 writer.WriteStartElement("SettingProperties");
                 writer.WriteWhitespace(Environment.NewLine + "  ");
-                writer.WriteElementString("InitialPath", this.GetDefaultConfigName());
+                writer.WriteElementString("InitialPath", this.initialPath_);
                 writer.WriteWhitespace(Environment.NewLine + "  ");
                 writer.WriteStartElement("InitialLocation");
                 writer.WriteWhitespace(Environment.NewLine + "    ");

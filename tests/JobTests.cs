@@ -146,6 +146,21 @@ public class JobTests
     }
 
     [Fact]
+    public void CopyPathCopiesTheNodesPath()
+    {
+        string folder = Driver.NewFolder();
+        Directory.CreateDirectory(Path.Combine(folder, "sub"));
+        Clipboard.Clear();
+        using (MainForm form = new MainForm())
+        {
+            FolderItem root = new FolderItem(folder, 0, false, null);
+            Driver.Set(form, "clickedNode", new TreeNode { Tag = root.GetChildren()[0] });
+            Driver.Call(form, "mnuContextCopyPath_Click", null, EventArgs.Empty);
+        }
+        Assert.Equal(Path.Combine(folder, "sub"), Clipboard.GetText());
+    }
+
+    [Fact]
     public void ClosingTheWindowSavesSettingsThatTheNextWindowLoads()
     {
         using (MainForm first = new MainForm())
@@ -156,6 +171,7 @@ public class JobTests
             settings.SetAlertColor(Color.FromArgb(10, 20, 30, 40));
             settings.SetPrimaryColor(Color.Green);
             settings.SetIsEnabled(false);
+            settings.SetConfigName(Path.GetTempPath());
             FileSystemItem.UseCompressedSize = false;
             Driver.Call(first, "MainForm_FormClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
         }
@@ -171,6 +187,7 @@ public class JobTests
             Assert.Equal(Color.FromArgb(10, 20, 30, 40).ToArgb(), settings.GetAlertColor().ToArgb());
             Assert.Equal(Color.Green, settings.GetPrimaryColor());
             Assert.False(settings.GetIsEnabled());
+            Assert.Equal(Path.GetTempPath(), Driver.Get<string>(settings, "initialPath_"));
             Assert.False(FileSystemItem.UseCompressedSize);
         }
         FileSystemItem.UseCompressedSize = true;
