@@ -8,8 +8,8 @@ using System.Windows.Forms;
             this.components = new System.ComponentModel.Container();
             this.label1 = new Label();
             this.txt_FullPath = new TextBox();
-            this.lbl_Path = new Label();
-            this.txt_Path = new TextBox();
+            this.lbl_Algorithm = new Label();
+            this.txt_Hash = new TextBox();
             this.lbl_Msg = new Label();
             this.txt_ErrorStr = new TextBox();
             this.btnCheck = new Button();
@@ -26,13 +26,13 @@ using System.Windows.Forms;
             this.txt_FullPath.Size = new Size(360, 20);
             this.txt_FullPath.TabIndex = 0;
 
-            this.lbl_Path.AutoSize = true;
-            this.lbl_Path.Location = new Point(8, 60);
+            this.lbl_Algorithm.AutoSize = true;
+            this.lbl_Algorithm.Location = new Point(8, 60);
 
-            this.txt_Path.Location = new Point(8, 78);
-            this.txt_Path.ReadOnly = true;
-            this.txt_Path.Size = new Size(360, 20);
-            this.txt_Path.TabIndex = 1;
+            this.txt_Hash.Location = new Point(8, 78);
+            this.txt_Hash.ReadOnly = true;
+            this.txt_Hash.Size = new Size(360, 20);
+            this.txt_Hash.TabIndex = 1;
 
             this.lbl_Msg.AutoSize = true;
             this.lbl_Msg.Location = new Point(8, 106);
@@ -57,8 +57,8 @@ using System.Windows.Forms;
 
             this.MainTab.Controls.Add(this.label1);
             this.MainTab.Controls.Add(this.txt_FullPath);
-            this.MainTab.Controls.Add(this.lbl_Path);
-            this.MainTab.Controls.Add(this.txt_Path);
+            this.MainTab.Controls.Add(this.lbl_Algorithm);
+            this.MainTab.Controls.Add(this.txt_Hash);
             this.MainTab.Controls.Add(this.lbl_Msg);
             this.MainTab.Controls.Add(this.txt_ErrorStr);
             this.MainTab.Controls.Add(this.btnCheck);

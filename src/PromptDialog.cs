@@ -14,15 +14,15 @@ using System.ComponentModel;
         private TextBox txt_FullPath;
         private Label label1;
         private Label lbl_Msg;
-        private TextBox txt_Path;
+        private TextBox txt_Hash;
         private TextBox txt_ErrorStr;
-        private Label lbl_Path;
+        private Label lbl_Algorithm;
         private Button btnCheck;
         private Label lblExit;
         private string fullPath;
-        private HashAlgorithm exSize;
+        private HashAlgorithm algorithm;
 
-        public PromptDialog(string fullPath, HashAlgorithm exSize)
+        public PromptDialog(string fullPath, HashAlgorithm algorithm)
         {
             InitializeComponent();
             // The icon is set after InitializeComponent so it replaces any designer icon.
@@ -31,7 +31,7 @@ using System.ComponentModel;
             Text = AppSettings.AboutVersion();
             // Both arguments are only stored here; null is not checked.
             this.fullPath = fullPath;
-            this.exSize = exSize;
+            this.algorithm = algorithm;
         }
 
         protected override void Dispose(bool disposing)
@@ -50,18 +50,18 @@ using System.ComponentModel;
         private void btnCheck_Click(object sender, EventArgs e)
         {
             txt_FullPath.Text = fullPath;
-            lbl_Path.Text = exSize + ":";
-            txt_Path.Text = String.Empty;
+            lbl_Algorithm.Text = algorithm + ":";
+            txt_Hash.Text = String.Empty;
             txt_ErrorStr.Text = String.Empty;
             lbl_Msg.Text = String.Empty;
             try
             {
-                using (System.Security.Cryptography.HashAlgorithm hasher = System.Security.Cryptography.HashAlgorithm.Create(exSize.ToString()))
+                using (System.Security.Cryptography.HashAlgorithm hasher = System.Security.Cryptography.HashAlgorithm.Create(algorithm.ToString()))
                 using (FileStream stream = File.OpenRead(fullPath))
                 {
-                    txt_Path.Text = BitConverter.ToString(hasher.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
+                    txt_Hash.Text = BitConverter.ToString(hasher.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
                 }
-                Clipboard.SetText(txt_Path.Text);
+                Clipboard.SetText(txt_Hash.Text);
                 lbl_Msg.Text = "The hash has been copied to the clipboard.";
             }
             catch (Exception exception)

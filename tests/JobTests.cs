@@ -99,7 +99,7 @@ public class JobTests
             string shown = null;
             Assert.True(Driver.WhileModal<PromptDialog>(
                 () => Driver.Call(form, menuItem, null, EventArgs.Empty),
-                dialog => shown = Driver.Get<TextBox>(dialog, "txt_Path").Text, DialogResult.OK));
+                dialog => shown = Driver.Get<TextBox>(dialog, "txt_Hash").Text, DialogResult.OK));
             Assert.Equal(hash, shown);
         }
         Assert.Equal(hash, Clipboard.GetText());

@@ -116,7 +116,7 @@ public class RuleTests
         {
             Driver.Call(dialog, "btnCheck_Click", null, EventArgs.Empty);
             Assert.NotEmpty(Driver.Get<TextBox>(dialog, "txt_ErrorStr").Text);
-            Assert.Empty(Driver.Get<TextBox>(dialog, "txt_Path").Text);
+            Assert.Empty(Driver.Get<TextBox>(dialog, "txt_Hash").Text);
         }
         Assert.Equal("before", Clipboard.GetText());
     }
