@@ -14,10 +14,10 @@ sealed class MainForm : Form
 {
 	IContainer components;
 	Panel pnlMain;
-	Label lblPath;
+	Label lblDisplay;
 	Button cmdBrowse;
 	TextBox txtPath;
-	Panel pnlMain2;
+	Panel pnlTree;
 	FolderTreeView tvFolders;
 	Panel pnlTopLevelCount;
 	FolderBrowserDialog folderDialog;
@@ -38,7 +38,7 @@ sealed class MainForm : Form
 	Label lblUnit;
 	NumericUpDown numBytesCutoff;
 	CheckBox chkBytesCutoff;
-	Label lblBytesKB;
+	Label lblFolder;
 	ToolStripMenuItem menuHelpWebsite;
 	ToolStripSeparator mnuContextSeparator1;
 	ToolStripMenuItem mnuContextCopyPath;
@@ -52,7 +52,7 @@ sealed class MainForm : Form
 	bool scanning;
 	FolderItem root;
 	WindowSettings userSettings;
-	bool showDebugDialog;
+	bool debugArgument;
 
 	public MainForm()
 	{
@@ -68,12 +68,12 @@ sealed class MainForm : Form
 		for (int i = 1; i < cmdLineArgs.Length; i++)
 		{
 			// Matching is case-insensitive and ignores surrounding spaces, so "/debug " also
-			// enables the dialog.
+			// counts.
 			if (cmdLineArgs[i].Trim().Equals(@"/DEBUG", StringComparison.OrdinalIgnoreCase))
 			{
 				// When set, MainForm_Load skips loading Settings.xml, so the window opens with the
 				// defaults from the constructor.
-				showDebugDialog = true;
+				debugArgument = true;
 			}
 		}
 
@@ -129,12 +129,12 @@ sealed class MainForm : Form
 		this.numBytesCutoff = new NumericUpDown();
 		this.chkBytesCutoff = new CheckBox();
 		this.cboUnit = new ComboBox();
-		this.lblPath = new Label();
+		this.lblDisplay = new Label();
 		this.cmdScan = new Button();
 		this.cmdBrowse = new Button();
 		this.txtPath = new TextBox();
-		this.lblBytesKB = new Label();
-		this.pnlMain2 = new Panel();
+		this.lblFolder = new Label();
+		this.pnlTree = new Panel();
 		this.tvFolders = new FolderTreeView();
 		this.mnuContext = new ContextMenuStrip(this.components);
 		this.mnuContextOpenFile = new ToolStripMenuItem();
@@ -161,7 +161,7 @@ sealed class MainForm : Form
 		this.timer = new System.Windows.Forms.Timer(this.components);
 		this.pnlMain.SuspendLayout();
 		((ISupportInitialize)(this.numBytesCutoff)).BeginInit();
-		this.pnlMain2.SuspendLayout();
+		this.pnlTree.SuspendLayout();
 		this.mnuContext.SuspendLayout();
 		this.pnlTopLevelCount.SuspendLayout();
 		this.menuStrip.SuspendLayout();
@@ -172,11 +172,11 @@ sealed class MainForm : Form
 		this.pnlMain.Controls.Add(this.numBytesCutoff);
 		this.pnlMain.Controls.Add(this.chkBytesCutoff);
 		this.pnlMain.Controls.Add(this.cboUnit);
-		this.pnlMain.Controls.Add(this.lblPath);
+		this.pnlMain.Controls.Add(this.lblDisplay);
 		this.pnlMain.Controls.Add(this.cmdScan);
 		this.pnlMain.Controls.Add(this.cmdBrowse);
 		this.pnlMain.Controls.Add(this.txtPath);
-		this.pnlMain.Controls.Add(this.lblBytesKB);
+		this.pnlMain.Controls.Add(this.lblFolder);
 		this.pnlMain.Location = new Point(0, 20);
 		this.pnlMain.Margin = new Padding(8);
 		this.pnlMain.Size = new Size(584, 79);
@@ -215,11 +215,11 @@ sealed class MainForm : Form
 		this.cboUnit.TabIndex = 5;
 		this.cboUnit.SelectedIndexChanged += new EventHandler(this.cboUnit_SelectedIndexChanged);
 
-		this.lblPath.AutoSize = true;
-		this.lblPath.Location = new Point(8, 50);
-		this.lblPath.Size = new Size(44, 13);
-		this.lblPath.TabIndex = 4;
-		this.lblPath.Text = "Display:";
+		this.lblDisplay.AutoSize = true;
+		this.lblDisplay.Location = new Point(8, 50);
+		this.lblDisplay.Size = new Size(44, 13);
+		this.lblDisplay.TabIndex = 4;
+		this.lblDisplay.Text = "Display:";
 
 		this.cmdScan.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
 		this.cmdScan.Location = new Point(497, 13);
@@ -243,18 +243,18 @@ sealed class MainForm : Form
 		this.txtPath.TabIndex = 1;
 		this.txtPath.KeyDown += new KeyEventHandler(this.txtPath_KeyDown);
 
-		this.lblBytesKB.AutoSize = true;
-		this.lblBytesKB.Location = new Point(8, 16);
-		this.lblBytesKB.Size = new Size(39, 13);
-		this.lblBytesKB.TabIndex = 0;
-		this.lblBytesKB.Text = "Folder:";
+		this.lblFolder.AutoSize = true;
+		this.lblFolder.Location = new Point(8, 16);
+		this.lblFolder.Size = new Size(39, 13);
+		this.lblFolder.TabIndex = 0;
+		this.lblFolder.Text = "Folder:";
 
-		this.pnlMain2.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right);
-		this.pnlMain2.Controls.Add(this.tvFolders);
-		this.pnlMain2.Location = new Point(0, 94);
-		this.pnlMain2.Padding = new Padding(8);
-		this.pnlMain2.Size = new Size(584, 259);
-		this.pnlMain2.TabIndex = 1;
+		this.pnlTree.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right);
+		this.pnlTree.Controls.Add(this.tvFolders);
+		this.pnlTree.Location = new Point(0, 94);
+		this.pnlTree.Padding = new Padding(8);
+		this.pnlTree.Size = new Size(584, 259);
+		this.pnlTree.TabIndex = 1;
 
 		this.tvFolders.ContextMenuStrip = this.mnuContext;
 		this.tvFolders.Dock = DockStyle.Fill;
@@ -390,7 +390,7 @@ sealed class MainForm : Form
 		this.Controls.Add(this.menuStrip);
 		this.Controls.Add(this.pnlTopLevelCount);
 		this.Controls.Add(this.pnlMain);
-		this.Controls.Add(this.pnlMain2);
+		this.Controls.Add(this.pnlTree);
 		this.MinimumSize = new Size(510, 250);
 		this.StartPosition = FormStartPosition.CenterScreen;
 		this.Text = "Folder Size Viewer";
@@ -402,7 +402,7 @@ sealed class MainForm : Form
 		this.pnlMain.ResumeLayout(false);
 		this.pnlMain.PerformLayout();
 		((ISupportInitialize)(this.numBytesCutoff)).EndInit();
-		this.pnlMain2.ResumeLayout(false);
+		this.pnlTree.ResumeLayout(false);
 		this.mnuContext.ResumeLayout(false);
 		this.pnlTopLevelCount.ResumeLayout(false);
 		this.pnlTopLevelCount.PerformLayout();
@@ -517,7 +517,7 @@ sealed class MainForm : Form
 					// Showtime!
 					this.root = new FolderItem(this.txtPath.Text, 0, false, null);
 					// This builds the tree nodes from root with the current unit and cutoff.
-					RecurseDirectories();
+					RebuildTree();
 				}
 			}
 			catch (System.ArgumentException)
@@ -543,7 +543,7 @@ sealed class MainForm : Form
 
 			// Called after scanning is cleared, so the label reads "total files processed" unless
 			// the scan was cancelled.
-			ResetCountOfFilesProcessed();
+			ShowCountOfFilesProcessed();
 
 			FileSystemItem.SkipSubfolders = false;
 
@@ -569,9 +569,9 @@ sealed class MainForm : Form
 		AppSettings.DebugDialogOnException();
 	}
 
-	void ResetCountOfFilesProcessed()
+	void ShowCountOfFilesProcessed()
 	{
-		AppSettings.WriteDebugLine("MainForm.ResetCountOfFilesProcessed", false);
+		AppSettings.WriteDebugLine("MainForm.ShowCountOfFilesProcessed", false);
 		if (FileSystemItem.SkipSubfolders)
 		{
 			this.lblTopLevelCount.Text = FileSystemItem.FileCount.ToString("N0") + " files processed.";
@@ -587,7 +587,7 @@ sealed class MainForm : Form
 		AppSettings.DebugDialogOnException();
 	}
 
-	string DisplayEntirePathAndFileSize(long sizeInBytes)
+	string GetSizeText(long sizeInBytes)
 	{
 		string fileSize;
 		// The value is divided by 1024 with integer division, so sizes below 1024 bytes show as 0.
@@ -658,7 +658,7 @@ sealed class MainForm : Form
 
 	void mnuContextOpenExplorer_Click(object sender, EventArgs e)
 	{
-		AppSettings.WriteDebugLine("MainForm.MenuItemOpenExplorer_Click", false);
+		AppSettings.WriteDebugLine("MainForm.mnuContextOpenExplorer_Click", false);
 
 		if (this.clickedNode != null && this.clickedNode.Tag != null)
 		{
@@ -709,7 +709,7 @@ sealed class MainForm : Form
 	void timer_Tick(object sender, EventArgs e)
 	{
 		AppSettings.WriteDebugLine("MainForm.timer_Tick", false);
-		ResetCountOfFilesProcessed();
+		ShowCountOfFilesProcessed();
 		AppSettings.DebugDialogOnException();
 	}
 
@@ -717,7 +717,7 @@ sealed class MainForm : Form
 	{
 		// Changing the unit re-sorts root and rebuilds the whole tree, so all expanded nodes
 		// collapse. Nothing happens before the first scan.
-		RecurseDirectories();
+		RebuildTree();
 	}
 
 	void ProcessNewUnits()
@@ -811,9 +811,9 @@ sealed class MainForm : Form
 		AppSettings.DebugDialogOnException();
 	}
 
-	void RecurseDirectories()
+	void RebuildTree()
 	{
-		AppSettings.WriteDebugLine("MainForm.RecurseDirectories", false);
+		AppSettings.WriteDebugLine("MainForm.RebuildTree", false);
 		if (this.root != null)
 		{
 			Cursor oldCursor = this.Cursor;
@@ -825,7 +825,7 @@ sealed class MainForm : Form
 				this.ProcessNewUnits();
 
 				// A null parent makes AddAbstractNode clear the tree and create a new top node.
-				this.AddAbstractNode(this.root, null, this.GetMinimumBytesFolderViewer());
+				this.AddAbstractNode(this.root, null, this.GetSizeCutoffInBytes());
 			}
 			finally
 			{
@@ -844,12 +844,12 @@ sealed class MainForm : Form
 			// Populate the root node on the tree with the directory name
 			this.tvFolders.Nodes.Clear();
 			this.tvFolders.BeginUpdate();
-			newNode = new TreeNode(node.GetPath() + this.DisplayEntirePathAndFileSize(node.GetSize()));
+			newNode = new TreeNode(node.GetPath() + this.GetSizeText(node.GetSize()));
 		}
 		else
 		{
 			// Populate sub-nodes on the tree, using NameOnly to eliminate redundant data
-			newNode = new TreeNode(node.GetName() + this.DisplayEntirePathAndFileSize(node.GetSize()));
+			newNode = new TreeNode(node.GetName() + this.GetSizeText(node.GetSize()));
 		}
 
 		newNode.Tag = node;
@@ -944,7 +944,7 @@ sealed class MainForm : Form
 				{
 					foreach (FileSystemItem file in node.GetChildren())
 					{
-						this.AddAbstractNode(file, e.Node, this.GetMinimumBytesFolderViewer());
+						this.AddAbstractNode(file, e.Node, this.GetSizeCutoffInBytes());
 					}
 				}
 			}
@@ -956,7 +956,7 @@ sealed class MainForm : Form
 		AppSettings.DebugDialogOnException();
 	}
 
-	long GetMinimumBytesFolderViewer()
+	long GetSizeCutoffInBytes()
 	{
 		// For the root node, return the user sizeCutoff in bytes (defaults to 0)
 		if (chkBytesCutoff.Checked == true)
@@ -974,7 +974,7 @@ sealed class MainForm : Form
 	{
 		AppSettings.WriteDebugLine("MainForm.MainForm_Load", false);
 
-		if (showDebugDialog == false)
+		if (debugArgument == false)
 		{
 			this.userSettings.LoadSettings(Path.Combine(AppSettings.GetDataFolderPath(AppSettings.IsDebugMode()), "Settings.xml"));
 		}
