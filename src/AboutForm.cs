@@ -62,7 +62,7 @@ using System.ComponentModel;
                 linkLblHomepage.Text = AppSettings.AboutLinkUrl();
 			}
 
-			lblVersion.Text = Strings.LookupString(337291098) + AppSettings.WindowsSys64bitsorNot32();
+			lblVersion.Text = Strings.LookupString(337291098) + AppSettings.GetVersionAndBitness();
 			lblName.Text = AppSettings.AboutLabelName();
 			ActiveControl = PrimaryButton;
 

@@ -36,7 +36,7 @@ using System.Windows.Forms;
             return GetAttribute<AssemblyCompanyAttribute>().Company;
         }
 
-        public static string WindowsSys64bitsorNot32()
+        public static string GetVersionAndBitness()
         {
             return Assembly.GetExecutingAssembly().GetName().Version + (Environment.Is64BitProcess ? " (64-bit)" : " (32-bit)");
         }
@@ -74,11 +74,11 @@ using System.Windows.Forms;
         public static WebRequest CreateWebRequest(string url, bool keepAlive)
         {
             WebRequest request = WebRequest.Create(url);
-            request.Timeout = firstTimeout;
+            request.Timeout = requestTimeout;
             HttpWebRequest httpRequest = request as HttpWebRequest;
             if (httpRequest != null)
             {
-                httpRequest.ReadWriteTimeout = secondTimeout;
+                httpRequest.ReadWriteTimeout = readWriteTimeout;
                 httpRequest.KeepAlive = keepAlive;
             }
             return request;
@@ -136,7 +136,7 @@ using System.Windows.Forms;
         /// <summary>
         /// The root of the drive holding the user's profile.
         /// </summary>
-        public static string GetInitalPath()
+        public static string GetInitialPath()
         {
             return Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
         }
@@ -157,14 +157,14 @@ using System.Windows.Forms;
         public static void BeginOperation(string name, bool always)
         {
             WriteDebugLine(name, always);
-            pendingItems.Push(name);
+            pendingOperations.Push(name);
         }
 
         public static void EndOperation()
         {
-            if (pendingItems.Count > 0)
+            if (pendingOperations.Count > 0)
             {
-                pendingItems.Pop();
+                pendingOperations.Pop();
             }
         }
 
@@ -173,9 +173,9 @@ using System.Windows.Forms;
         /// </summary>
         public static void DebugDialogOnException()
         {
-            if (isEnabled && pendingItems.Count > 0)
+            if (isEnabled && pendingOperations.Count > 0)
             {
-                string name = pendingItems.Pop();
+                string name = pendingOperations.Pop();
                 MessageBox.Show("The operation \"" + name + "\" did not complete.", GetProductName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
         /// Static, so these values are shared by every caller in the process.
         /// </summary>
         private static bool isEnabled = true;
-        private static int firstTimeout = 15000;
-        private static int secondTimeout = 15000;
-        private static Stack<string> pendingItems = new Stack<string>();
+        private static int requestTimeout = 15000;
+        private static int readWriteTimeout = 15000;
+        private static Stack<string> pendingOperations = new Stack<string>();
     }

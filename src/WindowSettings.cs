@@ -16,7 +16,7 @@ internal sealed class WindowSettings
     /// Starts at the application default. LoadSettings replaces it with the InitialPath found in
     /// the file.
     /// </summary>
-    string initialPath_ = AppSettings.GetInitalPath();
+    string initialPath_ = AppSettings.GetInitialPath();
     Point location_;
     Size size_;
     FormWindowState state_;
@@ -91,7 +91,7 @@ internal sealed class WindowSettings
     }
     public string GetDefaultConfigName()
     {
-        return AppSettings.GetInitalPath();
+        return AppSettings.GetInitialPath();
     }
     public void SetConfigName(string value)
     {
