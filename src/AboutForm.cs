@@ -70,7 +70,7 @@ using System.ComponentModel;
 
             // The check box mirrors the settings value but can only be changed when
             // updateConfiguration is true.
-            chkBoxNewCheck.Checked = sett.GetIsEnabled();
+            chkBoxNewCheck.Checked = sett.GetCheckForUpdates();
             chkBoxNewCheck.Enabled = updateConfiguration;
 		}
 
@@ -96,7 +96,7 @@ using System.ComponentModel;
 
 		private void chkBoxNewCheck_CheckedChanged(object sender, EventArgs e)
 		{
-			sett.SetIsEnabled(chkBoxNewCheck.Checked);
+			sett.SetCheckForUpdates(chkBoxNewCheck.Checked);
 		}
 	
 	#endregion

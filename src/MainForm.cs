@@ -1001,7 +1001,7 @@ sealed class MainForm : Form
 			this.Left = screenBounds.Left + screenBounds.Width - this.Width;
 		}
 
-		UpdateChecker checker = new UpdateChecker(userSettings.GetIsEnabled());
+		UpdateChecker checker = new UpdateChecker(userSettings.GetCheckForUpdates());
 		// The update check runs on a separate foreground thread, so the process may stay alive
 		// after the window closes until the check returns.
 		Thread checkThread = new Thread(new ThreadStart(checker.CheckForUpdates));

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 /// </summary>
 internal sealed class WindowSettings
 {
-    bool hideRemarks_ = true;
+    bool checkForUpdates_ = true;
     /// <summary>
     /// Starts at the application default. LoadSettings replaces it with the InitialPath found in
     /// the file.
@@ -20,9 +20,9 @@ internal sealed class WindowSettings
     Point location_;
     Size size_;
     FormWindowState state_;
-    Color topColor_ = DefaultColors.DefaultPrimary;
-    Color dirColor_ = DefaultColors.DefaultAlert;
-    Color lastColor_ = DefaultColors.DefaultError;
+    Color primaryColor_ = DefaultColors.DefaultPrimary;
+    Color alertColor_ = DefaultColors.DefaultAlert;
+    Color errorColor_ = DefaultColors.DefaultError;
 
     /// <summary>
     /// Position and size start from the caller's values. They remain the fallback when the file
@@ -33,13 +33,13 @@ internal sealed class WindowSettings
         location_ = loc;
         size_ = size;
     }
-    public bool GetIsEnabled()
+    public bool GetCheckForUpdates()
     {
-        return hideRemarks_;
+        return checkForUpdates_;
     }
-    public void SetIsEnabled(bool value)
+    public void SetCheckForUpdates(bool value)
     {
-        hideRemarks_ = value;
+        checkForUpdates_ = value;
     }
     public Point GetLocation()
     {
@@ -67,33 +67,33 @@ internal sealed class WindowSettings
     }
     public Color GetPrimaryColor()
     {
-        return topColor_;
+        return primaryColor_;
     }
     public void SetPrimaryColor(Color value)
     {
-        topColor_ = value;
+        primaryColor_ = value;
     }
     public Color GetAlertColor()
     {
-        return dirColor_;
+        return alertColor_;
     }
     public void SetAlertColor(Color value)
     {
-        dirColor_ = value;
+        alertColor_ = value;
     }
     public Color GetErrorColor()
     {
-        return lastColor_;
+        return errorColor_;
     }
     public void SetErrorColor(Color value)
     {
-        lastColor_ = value;
+        errorColor_ = value;
     }
-    public string GetDefaultConfigName()
+    public string GetDefaultInitialPath()
     {
         return AppSettings.GetInitialPath();
     }
-    public void SetConfigName(string value)
+    public void SetInitialPath(string value)
     {
         initialPath_ = value;
     }
@@ -137,17 +137,18 @@ internal sealed class WindowSettings
                 writer.WriteWhitespace(Environment.NewLine + "  ");
                 writer.WriteEndElement();
                 writer.WriteWhitespace(Environment.NewLine + "  ");
-                writer.WriteElementString("TopColor", AppSettings.GetColorStr(this.topColor_));
+                writer.WriteElementString("TopColor", AppSettings.GetColorStr(this.primaryColor_));
                 writer.WriteWhitespace(Environment.NewLine + "  ");
-                writer.WriteElementString("DirColor", AppSettings.GetColorStr(this.dirColor_));
+                writer.WriteElementString("DirColor", AppSettings.GetColorStr(this.alertColor_));
                 writer.WriteWhitespace(Environment.NewLine + "  ");
-                writer.WriteElementString("LastColor", AppSettings.GetColorStr(this.lastColor_));
+                writer.WriteElementString("LastColor", AppSettings.GetColorStr(this.errorColor_));
                 writer.WriteWhitespace(Environment.NewLine + "  ");
                 // The ColorFlat element holds the FileSystemItem.UseCompressedSize flag, not a
                 // colour. LoadSettings reads it back under the same name.
                 writer.WriteElementString("ColorFlat", FileSystemItem.UseCompressedSize.ToString());
                 writer.WriteWhitespace(Environment.NewLine + "  ");
-                writer.WriteElementString("HideRemarks", hideRemarks_.ToString());
+                // The HideRemarks element holds the update-check flag under its stored name.
+                writer.WriteElementString("HideRemarks", checkForUpdates_.ToString());
                 writer.WriteWhitespace(Environment.NewLine);
                 writer.WriteEndElement();
             }
@@ -208,7 +209,7 @@ internal sealed class WindowSettings
                                 {
                                     if (node.Name.Equals("InitialPath", StringComparison.OrdinalIgnoreCase))
                                     {
-                                        this.SetConfigName(node.InnerText);
+                                        this.SetInitialPath(node.InnerText);
                                     }
                                     else if (node.Name.Equals("InitialLocation", StringComparison.OrdinalIgnoreCase))
                                     {
@@ -259,7 +260,7 @@ internal sealed class WindowSettings
                                     {
                                         try
                                         {
-                                            this.dirColor_ = AppSettings.GetColor(node.InnerText);
+                                            this.alertColor_ = AppSettings.GetColor(node.InnerText);
                                         }
                                         catch
                                         { }
@@ -268,7 +269,7 @@ internal sealed class WindowSettings
                                     {
                                         try
                                         {
-                                            this.lastColor_ = AppSettings.GetColor(node.InnerText);
+                                            this.errorColor_ = AppSettings.GetColor(node.InnerText);
                                         }
                                         catch
                                         { }
@@ -277,7 +278,7 @@ internal sealed class WindowSettings
                                     {
                                         try
                                         {
-                                            this.topColor_ = AppSettings.GetColor(node.InnerText);
+                                            this.primaryColor_ = AppSettings.GetColor(node.InnerText);
                                         }
                                         catch
                                         { }
@@ -290,7 +291,7 @@ internal sealed class WindowSettings
                                     }
                                     else if (node.Name.Equals("HideRemarks", StringComparison.OrdinalIgnoreCase))
                                     {
-                                        this.hideRemarks_ = Convert.ToBoolean(node.InnerText);
+                                        this.checkForUpdates_ = Convert.ToBoolean(node.InnerText);
                                     }
                                 }
                                 catch

@@ -170,8 +170,8 @@ public class JobTests
             settings.SetSize(new Size(520, 300));
             settings.SetAlertColor(Color.FromArgb(10, 20, 30, 40));
             settings.SetPrimaryColor(Color.Green);
-            settings.SetIsEnabled(false);
-            settings.SetConfigName(Path.GetTempPath());
+            settings.SetCheckForUpdates(false);
+            settings.SetInitialPath(Path.GetTempPath());
             FileSystemItem.UseCompressedSize = false;
             Driver.Call(first, "MainForm_FormClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
         }
@@ -186,7 +186,7 @@ public class JobTests
             Assert.Equal(new Size(520, 300), second.Size);
             Assert.Equal(Color.FromArgb(10, 20, 30, 40).ToArgb(), settings.GetAlertColor().ToArgb());
             Assert.Equal(Color.Green, settings.GetPrimaryColor());
-            Assert.False(settings.GetIsEnabled());
+            Assert.False(settings.GetCheckForUpdates());
             Assert.Equal(Path.GetTempPath(), Driver.Get<string>(settings, "initialPath_"));
             Assert.False(FileSystemItem.UseCompressedSize);
         }
@@ -201,7 +201,7 @@ public class JobTests
             Assert.True(Driver.WhileModal<AboutForm>(
                 () => Driver.Call(form, "menuHelpAbout_Click", null, EventArgs.Empty),
                 about => Driver.Get<CheckBox>(about, "chkBoxNewCheck").Checked = false, DialogResult.OK));
-            Assert.False(Driver.Get<WindowSettings>(form, "userSettings").GetIsEnabled());
+            Assert.False(Driver.Get<WindowSettings>(form, "userSettings").GetCheckForUpdates());
         }
     }
 

@@ -95,7 +95,7 @@ public class RuleTests
         Assert.Equal(new Size(300, 9), settings.GetSize());
         Assert.Equal(Color.Red, settings.GetAlertColor());
         Assert.Equal(Color.Green, settings.GetPrimaryColor());
-        Assert.True(settings.GetIsEnabled());
+        Assert.True(settings.GetCheckForUpdates());
         Assert.True(FileSystemItem.UseCompressedSize);
     }
 
