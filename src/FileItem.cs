@@ -19,12 +19,12 @@ using System.Windows.Forms;
         /// <param name="fullName">Full Name</param>
         /// <param name="size">File Size</param>
         /// <param name="isSelected">is Selected ?</param>
-        /// <param name="item">Parent Give</param>
-        internal FileItem(string fullName, long size, bool isSelected, FileSystemItem item)
+        /// <param name="parent">Parent folder</param>
+        internal FileItem(string fullName, long size, bool isSelected, FileSystemItem parent)
         {
             // The parent is a back reference only; this constructor does not add the item to the
             // parent's children.
-            Parent = item;
+            Parent = parent;
             this.Size = size;
             this.Name = Path.GetFileName(fullName);
             this.IsSelected = isSelected;

@@ -17,8 +17,8 @@ using System.Runtime.ConstrainedExecution;
         }
 
         /// <summary>
-        /// Static counters and switches shared by every scan; FileCount is never reset in the shown
-        /// code, so totals add up across scans.
+        /// Static counters and switches shared by every scan; MainForm zeroes FileCount before each
+        /// scan.
         /// </summary>
         public static int FileCount = 0;
         public static bool SkipSubfolders = false;

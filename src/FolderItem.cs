@@ -19,20 +19,20 @@ using System.ComponentModel;
         [DllImport("kernel32.dll", EntryPoint = "GetCompressedFileSize", SetLastError = true)]
         private static extern uint NativeGetCompressedFileSize(string lpFileName, out uint lpFileSizeHigh);
 
-        internal FolderItem(string fileName, long size, bool isSparseFile, FileSystemItem item)
+        internal FolderItem(string folderPath, long size, bool isSparseFile, FileSystemItem parent)
         {
-            Parent = item;
+            Parent = parent;
             SortMode = SizeUnit.ByName;
             // A folder's size is the sum of what ScanFolder finds, so the size argument is
             // ignored.
             this.Size = 0;
-            DirectoryInfo dirInfo = new DirectoryInfo(fileName);
+            DirectoryInfo dirInfo = new DirectoryInfo(folderPath);
 
-            if (item == null)
+            if (parent == null)
             {
                 // The root keeps its full path as its name; children only keep their last path
                 // segment.
-                this.Name = fileName;
+                this.Name = folderPath;
             }
             else
             {   //Only takes name
@@ -42,7 +42,7 @@ using System.ComponentModel;
             // With SkipSubfolders set, the folder is created with size 0 and Children null.
             if (!SkipSubfolders)
             {
-                ScanFolder(dirInfo, fileName);
+                ScanFolder(dirInfo, folderPath);
             }
             Application.DoEvents();
         }
@@ -96,8 +96,6 @@ using System.ComponentModel;
 
                     if (FileSystemItem.UseCompressedSize)
                     {
-                        // This is always false here, so the third FileItem argument is never true.
-                        bool sparse = false;
                         try
                         {
                             FileAttributes attributes = File.GetAttributes(fileInfo[j].FullName);
@@ -107,7 +105,7 @@ using System.ComponentModel;
                             }
                         }
                         catch { }
-                        fileObject = new FileItem(fileInfo[j].FullName, fileSize, sparse, this);
+                        fileObject = new FileItem(fileInfo[j].FullName, fileSize, false, this);
                     }
                     else
                     {
@@ -151,10 +149,10 @@ using System.ComponentModel;
                     SortList();
                     foreach (FileSystemItem item in Children)
                     {
-                        FolderItem tmpItem = item as FolderItem;
-                        if (tmpItem != null)
+                        FolderItem folder = item as FolderItem;
+                        if (folder != null)
                         {
-                            tmpItem.SetSortMode(sortMethod);
+                            folder.SetSortMode(sortMethod);
                         }
                     }
                 }
@@ -169,9 +167,9 @@ using System.ComponentModel;
                 return;
             }
 
-            if (SortMode == SizeUnit.BySizeDown)
+            if (SortMode == SizeUnit.BySizeAscending)
             {
-                Children.Sort(CompareBySizeDown);
+                Children.Sort(CompareBySizeAscending);
                 return;
             }
 
@@ -181,9 +179,9 @@ using System.ComponentModel;
                 return;
             }
 
-            if (SortMode == SizeUnit.BySizeUp)
+            if (SortMode == SizeUnit.BySizeDescending)
             {
-                Children.Sort(CompareBySizeUp);
+                Children.Sort(CompareBySizeDescending);
                 return;
             }
         }//SortList        
@@ -202,16 +200,16 @@ using System.ComponentModel;
         //============================================================
         // Compares by size, then by name (ascending)
         //============================================================    
-        private static int CompareBySizeDown(FileSystemItem objFirst, FileSystemItem objSecond)
+        private static int CompareBySizeAscending(FileSystemItem objFirst, FileSystemItem objSecond)
         {
-            // Despite the name, this sorts from smallest to largest; for example sizes 5, 2, 9
+            // Sorts from smallest to largest; for example sizes 5, 2, 9
             // come out as 2, 5, 9, and equal sizes are then ordered by name.
             if (objFirst.GetSize() != objSecond.GetSize())
             {
                 return objFirst.GetSize().CompareTo(objSecond.GetSize());
             }
             return objFirst.GetName().CompareTo(objSecond.GetName());
-        }//CompareBySizeDown
+        }//CompareBySizeAscending
 
         //============================================================
         // Compare Sorting by Name Reversed
@@ -224,7 +222,7 @@ using System.ComponentModel;
         //============================================================
         // Compares by size, then by name (descending)
         //============================================================
-        private static int CompareBySizeUp(FileSystemItem objFirst, FileSystemItem objSecond)
+        private static int CompareBySizeDescending(FileSystemItem objFirst, FileSystemItem objSecond)
         {
             // Arguments are swapped so the order runs from largest to smallest, with ties ordered
             // by name in reverse.
@@ -233,7 +231,7 @@ using System.ComponentModel;
                 return objSecond.GetSize().CompareTo(objFirst.GetSize());
             }
             return objSecond.GetName().CompareTo(objFirst.GetName());
-        }//CompareBySizeUp
+        }//CompareBySizeDescending
 
         //============================================================
         //  Gets the real size of a file with compression enable.

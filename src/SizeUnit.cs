@@ -5,12 +5,12 @@
 internal enum SizeUnit
 {
     ByName = 0,
-    BySizeDown = 1,
+    BySizeAscending = 1,
     ByNameReversed = 2,
-    BySizeUp = 3,
+    BySizeDescending = 3,
 
     Bytes = ByName,
-    Kilobytes = BySizeDown,
+    Kilobytes = BySizeAscending,
     Megabytes = ByNameReversed,
-    Gigabytes = BySizeUp
+    Gigabytes = BySizeDescending
 }
