@@ -14,7 +14,7 @@ using System.ComponentModel;
 	{
 		#region Members
 
-		private WindowSettings sett;		// Form Settings
+		private WindowSettings settings;		// Form Settings
 		private IContainer components;		// For Designer used variables
 		private PictureBox picIcon;			// Icon
 		private Label lblName;				// Name
@@ -50,12 +50,12 @@ using System.ComponentModel;
 			linkLblCompany.Text = AppSettings.AboutLinkName();
 			
 			// Text Url
-			string point_http = Strings.LookupString(337291084);
+			string urlPrefix = Strings.LookupString(337291084);
 			// When the URL starts with the looked-up prefix, only the rest is shown as the
 			// homepage text; otherwise the full URL is shown.
-			if (AppSettings.AboutLinkUrl().StartsWith(point_http, StringComparison.OrdinalIgnoreCase))
+			if (AppSettings.AboutLinkUrl().StartsWith(urlPrefix, StringComparison.OrdinalIgnoreCase))
 			{
-				linkLblHomepage.Text = AppSettings.AboutLinkUrl().Substring(point_http.Length, AppSettings.AboutLinkUrl().Length - point_http.Length);
+				linkLblHomepage.Text = AppSettings.AboutLinkUrl().Substring(urlPrefix.Length, AppSettings.AboutLinkUrl().Length - urlPrefix.Length);
 			}
 			else
 			{
@@ -66,11 +66,11 @@ using System.ComponentModel;
 			lblName.Text = AppSettings.AboutLabelName();
 			ActiveControl = PrimaryButton;
 
-			sett = settings;
+			this.settings = settings;
 
             // The check box mirrors the settings value but can only be changed when
             // updateConfiguration is true.
-            chkBoxNewCheck.Checked = sett.GetCheckForUpdates();
+            chkBoxNewCheck.Checked = settings.GetCheckForUpdates();
             chkBoxNewCheck.Enabled = updateConfiguration;
 		}
 
@@ -96,7 +96,7 @@ using System.ComponentModel;
 
 		private void chkBoxNewCheck_CheckedChanged(object sender, EventArgs e)
 		{
-			sett.SetCheckForUpdates(chkBoxNewCheck.Checked);
+			settings.SetCheckForUpdates(chkBoxNewCheck.Checked);
 		}
 	
 	#endregion

@@ -54,7 +54,7 @@ using System.Windows.Forms;
             // own unless they inherit it.
             foreach (Control c in Controls)
             {
-                c.Font = new Font(Strings.LookupString(337291111), 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+                c.Font = new Font(Strings.LookupString(337291111), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
             }
         }
 

@@ -54,7 +54,7 @@ internal sealed class ImageResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapOne() {
+    internal static System.Drawing.Bitmap GetDetail() {
         object obj = GetResourceManager().GetObject("detail", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -62,7 +62,7 @@ internal sealed class ImageResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapTwo() {
+    internal static System.Drawing.Bitmap GetLineColor() {
         object obj = GetResourceManager().GetObject("linecolor", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -70,7 +70,7 @@ internal sealed class ImageResources {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapThree() {
+    internal static System.Drawing.Bitmap GetReload() {
         object obj = GetResourceManager().GetObject("reload", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }

@@ -12,7 +12,7 @@ static class Program
     {
         // Must be registered before any form exists so that failures during start-up also pass
         // through the handler that writes the exception text.
-        AppDomain.CurrentDomain.UnhandledException += Application_ThreadException;
+        AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
         // Set before the first window is created; after that the mode can no longer be changed.
         Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
         Application.ThreadException += Application_ThreadException;
@@ -37,7 +37,7 @@ static class Program
     /// Writes the exception text before rethrowing it, so the cause is kept even though the process
     /// then ends.
     /// </summary>
-    static void Application_ThreadException(object sender, UnhandledExceptionEventArgs e)
+    static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
     {
         Exception ex = (e.ExceptionObject as Exception);
         if (ex != null)

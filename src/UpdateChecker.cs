@@ -55,7 +55,7 @@ internal sealed class UpdateChecker
                 }
                 finally
                 {
-                    ((IDisposable)form).Dispose();
+                    form.Dispose();
                 }
             }
         }

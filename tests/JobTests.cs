@@ -247,9 +247,8 @@ public class JobTests
     {
         string textFile = Path.Combine(Driver.AppDataFolder, AppSettings.GetProductName(), "Exception.txt");
         Exception failure = new InvalidOperationException("failure for the test");
-        System.Reflection.MethodInfo handler = typeof(Program).GetMethod("Application_ThreadException",
-            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static,
-            null, new[] { typeof(object), typeof(UnhandledExceptionEventArgs) }, null);
+        System.Reflection.MethodInfo handler = typeof(Program).GetMethod("CurrentDomain_UnhandledException",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         Exception thrown = Assert.Throws<System.Reflection.TargetInvocationException>(
             () => handler.Invoke(null, new object[] { null, new UnhandledExceptionEventArgs(failure, true) }));
         Assert.Same(failure, thrown.InnerException);
