@@ -364,7 +364,7 @@ sealed class MainForm : Form
 
 		this.menuFileExit.Size = new Size(92, 22);
 		this.menuFileExit.Text = "Exit";
-		this.menuFileExit.Click += new EventHandler(MenuFileExit_Click);
+		this.menuFileExit.Click += new EventHandler(menuFileExit_Click);
 
 		this.menuHelp.DropDownItems.AddRange(new ToolStripItem[] {
 			this.menuHelpWebsite,
@@ -589,12 +589,10 @@ sealed class MainForm : Form
 
 	string GetSizeText(long sizeInBytes)
 	{
-		string fileSize;
 		// The value is divided by 1024 with integer division, so sizes below 1024 bytes show as 0.
 		// For example, 5,000 bytes shows as 4.
 		long sizeInKB = sizeInBytes / 1024;
-		fileSize = " (" + sizeInKB.ToString("N0") + " KB)";
-		return fileSize;
+		return " (" + sizeInKB.ToString("N0") + " KB)";
 	}
 
 	void cmdBrowse_Click(object sender, System.EventArgs e)
@@ -689,7 +687,7 @@ sealed class MainForm : Form
 		AppSettings.DebugDialogOnException();
 	}
 
-	void MenuFileExit_Click(object sender, EventArgs e)
+	void menuFileExit_Click(object sender, EventArgs e)
 	{
 		Application.Exit();
 	}

@@ -26,7 +26,7 @@ internal sealed class UpdateChecker
             System.Threading.Thread.Sleep(1000);
             Version ver = Assembly.GetExecutingAssembly().GetName().Version;
 
-            Version newVer = new Version();
+            Version newVer;
 
             WebRequest request = AppSettings.CreateWebRequest(AppSettings.GetVersionInfoUrl(), false);
 
